@@ -1,0 +1,149 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using UnityEngine.Purchasing.Security;
+using Facebook.Unity;
+
+public class CodelessPurchaserController : MonoBehaviour
+{
+    public CoinsController m_coinsController;
+    public StatsController statsController;
+    public SOLVAVIOController m_solvavioController;
+
+    public StartUp flyerControl;
+
+    void Awake()
+    {
+        Init();
+
+    }
+
+    void Init()
+    {
+        if (!FB.IsInitialized)
+        {
+            FB.Init();
+        }
+    }
+
+    public const string ITEM_1 = "ITEM_1";
+    public const string ITEM_2 = "ITEM_2";
+    public const string ITEM_3 = "ITEM_3";
+    public const string ITEM_4 = "ITEM_4";
+    public const string ITEM_5 = "ITEM_5";
+
+
+    private void setCoins(string itemId)
+    {
+        PlayerPrefs.SetInt("wa_noads", 1);
+        if (PlayerPrefs.GetString(PP_Constants.sentAppEvent, "No").Equals("No"))
+        {
+            SendFacebookEvent();
+        }
+
+        switch (itemId)
+        {
+            case ITEM_1:
+                statsController.BuyPackage("100 coins - $0.99");
+                m_coinsController.RaiseCoins(100);
+                m_solvavioController.PrepareLoggedData(Single.Parse("$0.99".Substring(1), CultureInfo.InvariantCulture));
+                OneSignal.SendTag("inapp_purchase1", "$0.99");
+                Invoke("FlyerBuy1", 2f);
+                break;
+
+            case ITEM_2:
+                statsController.BuyPackage("220 coins - $1.99");
+                m_coinsController.RaiseCoins(220);
+                m_solvavioController.PrepareLoggedData(Single.Parse("$1.99".Substring(1), CultureInfo.InvariantCulture));
+                OneSignal.SendTag("inapp_purchase1", "$1.99");
+                Invoke("FlyerBuy2", 2f);
+                break;
+
+            case ITEM_3:
+                statsController.BuyPackage("550 coins - $4.99");
+                m_coinsController.RaiseCoins(550);
+                m_solvavioController.PrepareLoggedData(Single.Parse("$4.99".Substring(1), CultureInfo.InvariantCulture));
+                OneSignal.SendTag("inapp_purchase1", "$4.99");
+                Invoke("FlyerBuy3", 2f);
+                break;
+
+            case ITEM_4:
+                statsController.BuyPackage("1200 coins - $9.99");
+                m_coinsController.RaiseCoins(1200);
+                m_solvavioController.PrepareLoggedData(Single.Parse("$9.99".Substring(1), CultureInfo.InvariantCulture));
+                OneSignal.SendTag("inapp_purchase1", "$9.99");
+                Invoke("FlyerBuy4", 2f);
+                break;
+
+            case ITEM_5:
+                statsController.BuyPackage("3000 coins - $19.99");
+                m_coinsController.RaiseCoins(3000);
+                m_solvavioController.PrepareLoggedData(Single.Parse("$19.99".Substring(1), CultureInfo.InvariantCulture));
+                OneSignal.SendTag("inapp_purchase1", "$19.99");
+                Invoke("FlyerBuy5", 2f);
+                break;
+        }
+
+    }
+
+    public void SendFacebookEvent()
+    {
+        StartCoroutine(SentEvent());
+    }
+
+    IEnumerator SentEvent()
+    {
+        yield return new WaitForSeconds(1.0f);
+        if (FB.IsInitialized)
+        {
+            FB.LogAppEvent("User Made a Purchase");
+            PlayerPrefs.SetString(PP_Constants.sentAppEvent, "Si");
+        }
+    }
+
+    // Called when a purchase completes.
+    public void OnPurchaseComplete(Product product)
+    {
+        setCoins(product.definition.id);
+    }
+
+    public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
+    {
+    }
+
+    private void FlyerBuy1()
+    {
+        flyerControl.Purchase("in-App 0.99", "b99", "compra In-App", "0.99", "USD");
+        FB.LogAppEvent("in-App 0 99");
+    }
+
+    private void FlyerBuy2()
+    {
+        flyerControl.Purchase("in-App 1.99", "b199", "compra In-App", "1.99", "USD");
+        FB.LogAppEvent("in-App 1 99");
+    }
+
+    private void FlyerBuy3()
+    {
+        flyerControl.Purchase("in-App 4.99", "b499", "compra In-App", "4.99", "USD");
+        FB.LogAppEvent("in-App 4 99");
+    }
+
+    private void FlyerBuy4()
+    {
+        flyerControl.Purchase("in-App 9.99", "b999", "compra In-App", "9.99", "USD");
+        FB.LogAppEvent("in-App 9 99");
+    }
+
+    private void FlyerBuy5()
+    {
+        flyerControl.Purchase("in-App 19.99", "b1999", "compra In-App", "19.99", "USD");
+        FB.LogAppEvent("in-App 19 99");
+    }
+
+
+}

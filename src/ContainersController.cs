@@ -72,6 +72,7 @@ public class ContainersController : MonoBehaviour {
         m_splashScreen.SetActive (true);
         // Both panels start active so their contents are set up behind the splash, then WaitSecond
         // disables them.
+        m_scrollController.SelectScrollCount (m_scrollController.m_jsonReader.jsonCategoriesData.categories.Length);
         m_selectLevel.SetActive (true);
         m_leaderboard.SetActive (true);
 

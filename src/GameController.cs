@@ -42,8 +42,8 @@ public class GameController : MonoBehaviour {
 	public void loadLevel () {
 		
 		// Stats and session data are updated only when this level is past the highest level stored
-		// in PlayerPrefs, which the shown code only reads.
-		if (PlayerPrefs.GetInt (Utilidades.prefix + "lastlevel", 0) < (jsonReader.jsonSaveData.current_level_id + 1)) {
+		// in PlayerPrefs, which SessionData.setLastLevel writes.
+		if (PlayerPrefs.GetInt (Utilidades.prefix + "lastLevel", 0) < (jsonReader.jsonSaveData.current_level_id + 1)) {
 			m_statsController.reachLevel (jsonReader.jsonSaveData.current_level_id + 1);
 			m_solvavioController.m_sessionData.setLastLevel (jsonReader.jsonSaveData.current_level_id + 1);
 		}
@@ -309,10 +309,9 @@ public class GameController : MonoBehaviour {
 			text = sb.ToString ();
 		} else {
 			while (sb.Length > 0) {
-				// The int overload of Random.Range excludes its upper bound, so the last remaining
-				// character is never picked while more than one remains; with one left the range
-				// (0, 0) returns 0.
-				int rand = UnityEngine.Random.Range (0, sb.Length - 1);
+				// The int overload of Random.Range excludes its upper bound, so sb.Length lets every
+				// remaining character be picked.
+				int rand = UnityEngine.Random.Range (0, sb.Length);
 				text += sb [rand];
 				sb.Remove (rand, 1);
 			}

@@ -93,9 +93,10 @@ public abstract class Player : IDisposable {
 	/// Solves every word of the open level and runs on past its complete panel.
 	/// </summary>
 	protected void SolveLevel () {
-		foreach (Word word in scene.game.levelController.getCurrentDataLevel ().words) {
+		Level level = scene.game.levelController.getCurrentDataLevel ();
+		foreach (Word word in level.words) {
 			if (word.positions.Any (p => scene.game.letters[p].GetText () == string.Empty)) {
-				Solve (word.positions[word.positions.Length - 1]);
+				Solve (word.positions.First (p => level.words.Count (w => w.positions.Contains (p)) == 1));
 			}
 		}
 		Engine.Run (5);

@@ -47,12 +47,14 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// Stores the player's points, then answers the player and the friends it knows, most
+		/// Stores the player's points (a player not yet known by id is not stored), then answers the player and the friends it knows, most
 		/// points first.
 		/// </summary>
 		static string SaveAndGetData (JsonNode user) {
 			string id = (string)user["fb_id"];
-			players[id] = new JsonObject { ["fb_id"] = id, ["user_name"] = (string)user["user_name"], ["points"] = (string)user["points"] };
+			if (!string.IsNullOrEmpty (id)) {
+				players[id] = new JsonObject { ["fb_id"] = id, ["user_name"] = (string)user["user_name"], ["points"] = (string)user["points"] };
+			}
 			IEnumerable<string> friends = (user["friends"]?.AsArray () ?? new JsonArray ()).Select (f => (string)f["fb_id"]);
 			JsonArray users = new JsonArray ();
 			foreach (JsonObject p in friends.Distinct ().Where (players.ContainsKey).Select (f => players[f]).OrderByDescending (p => int.Parse ((string)p["points"]))) {

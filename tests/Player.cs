@@ -51,7 +51,7 @@ public abstract class Player : IDisposable {
 		foreach (string tap in taps) {
 			Assert.Null (scene.Tap (tap));
 			Engine.Run (1.5f);
-			Assert.Empty (Engine.errors);
+			Assert.True (Engine.errors.Count == 0, string.Join ("\n", Engine.errors));
 		}
 	}
 

@@ -20,13 +20,17 @@ public class FacebookTests : Player {
 		Assert.Equal (new[] { "1001", "Alex Morgan", "alex@example.com", "21", "https://facebook.example/alex", "female", "en_US" },
 			new[] { "wa_id", "wa_name", "wa_email", "wa_age", "wa_link", "wa_gender", "wa_locale" }.Select (k => PlayerPrefs.GetString (k)));
 		Assert.Equal ("alex@example.com", Engine.Find ("Stats").GetComponent<SOLVAVIOController> ()._faceData.email);
-		Assert.Equal (new[] { "1. Sam 14 Words", "2. Robin 3 Words", "3. Alex 0 Words" }, new[] { Row (0), Row (1), Row (2) });
+		Assert.Equal (new[] { "1. Sam 14 Words", "2. Max 9 Words", "5. Robin 3 Words" }, new[] { Row (0), Row (1), Row (4) });
 		Assert.Equal (14f / scene.game.jsonReader.jsonSaveData.total_words, Engine.Find ("Player0/Bar").GetComponent<Image> ().fillAmount);
 		Assert.True (Shown ("Player0/Crown"));
 		Assert.False (Shown ("Player1/Crown"));
-		Assert.True (Shown ("Player2/Background"));
 		Assert.False (Shown ("Player0/Background"));
-		Assert.Equal ("1003 picture", Engine.Find ("Player1/Photo").GetComponent<RawImage> ().texture.name);
+		Assert.Equal ("1006 picture", Engine.Find ("Player1/Photo").GetComponent<RawImage> ().texture.name);
+		Assert.Null (Engine.Find ("Player8"));
+		Tap ("Leaderboard drag 600");
+		Assert.Null (Engine.Find ("Player0"));
+		Assert.Equal ("9. Alex 0 Words", Row (8));
+		Assert.True (Shown ("Player8/Background"));
 
 		Tap ("BackButton");
 		Assert.False (Shown ("Leaderboard"));
@@ -45,7 +49,7 @@ public class FacebookTests : Player {
 		Tap ("PlayButton", "LeaderboardButton");
 		Assert.False (Shown ("LeaderboardLogin"));
 		Assert.True (Shown ("Leaderboard"));
-		Assert.Equal ("3. Alex 2 Words", Row (2));
+		Assert.Equal ("7. Alex 2 Words", Row (6));
 		Tap ("BackButton");
 		Assert.True (Shown ("SelectLevel"));
 		Assert.False (Shown ("Leaderboard"));

@@ -92,7 +92,7 @@ public class CoinsTests : Player {
 		Tap ("Gains/CloseButton", "Pack5");
 		Engine.Run (2);
 		Assert.Equal (3420, Coins);
-		Assert.Single (printed.ToString ().Split ('\n').Where (l => l.StartsWith ("[facebook] event User Made a Purchase")));
+		Assert.Single (printed.ToString ().Split ('\n'), l => l.StartsWith ("[facebook] event User Made a Purchase"));
 	}
 
 	[Fact]

@@ -85,13 +85,13 @@ public class LevelCompleteTests : Player {
 		Engine.Run (120);
 		SolveLevel ();
 		SolveLevel ();
-		Assert.Single (printed.ToString ().Split ('\n').Where (l => l.StartsWith ("[applovin] interstitial shown")));
+		Assert.Single (printed.ToString ().Split ('\n'), l => l.StartsWith ("[applovin] interstitial shown"));
 
 		PlayerPrefs.SetInt ("wa_noads", 1);
 		Start ();
 		Engine.Run (121);
 		Tap ("PlayButton", "Category0/Level3");
 		SolveLevel ();
-		Assert.Single (printed.ToString ().Split ('\n').Where (l => l.StartsWith ("[applovin] interstitial shown")));
+		Assert.Single (printed.ToString ().Split ('\n'), l => l.StartsWith ("[applovin] interstitial shown"));
 	}
 }

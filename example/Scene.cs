@@ -329,7 +329,7 @@ public class Scene {
 				} else if (typeof (Component).IsAssignableFrom (t)) {
 					value = t.Assembly == scripts ? all.FirstOrDefault (t.IsInstanceOfType) : null;
 					value = value ?? typeof (GameObject).GetMethod ("AddComponent").MakeGenericMethod (t).Invoke (Obj (f.Name, c.gameObject), null);
-				} else if (t.IsClass && t.IsSerializable && t != typeof (string)) {
+				} else if (t.IsClass && t.IsDefined (typeof (SerializableAttribute), false)) {
 					value = Activator.CreateInstance (t);
 				}
 				f.SetValue (c, value);

@@ -365,13 +365,12 @@ namespace UnityEngine {
 	}
 
 	/// <summary>
-	/// Records the calls on a Java object; the activity that startActivity would start is printed
+	/// Records what is set on a Java object; the activity that startActivity would start is printed
 	/// with its action, type and extras.
 	/// </summary>
 	public class AndroidJavaObject {
 		internal readonly string className;
 		internal readonly Dictionary<string, object> values = new Dictionary<string, object> ();
-		public readonly List<string> calls = new List<string> ();
 
 		public AndroidJavaObject (string className, params object[] args) {
 			this.className = className;
@@ -383,7 +382,6 @@ namespace UnityEngine {
 		}
 
 		public void Call (string methodName, params object[] args) {
-			calls.Add (methodName);
 			if (methodName == "putExtra") {
 				values[args[0].ToString ()] = args[1];
 			} else if (methodName == "startActivity") {

@@ -284,7 +284,7 @@ namespace UnityEngine {
 		}
 
 		public void Invoke (string methodName, float time) {
-			Engine.AddTimer (this, () => Engine.Call (this, methodName, null), time, 0);
+			Engine.AddTimer (this, () => Engine.Call (this, methodName, null), time, 0, methodName);
 		}
 
 		public void InvokeRepeating (string methodName, float time, float repeatRate) {

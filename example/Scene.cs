@@ -424,7 +424,7 @@ public class Scene {
 		if (game.GetisAnswerOpen ()) {
 			sb.AppendLine ("  Tiles: " + string.Join (" ", game.answerLetters.Where (t => t.gameObject.activeSelf).Select ((t, i) => i + "=" + (t.isUsed () ? "(" + t.GetText () + ")" : t.GetText ()))));
 		}
-		sb.AppendLine ("  Buttons: " + string.Join (", ", buttons.Select (b => buttons.Count (o => o.name == b.name) > 1 ? b.transform.parent.gameObject.name + "/" + b.name : b.name)));
+		sb.AppendLine ("  Buttons: " + (!eventSystem.activeSelf ? "none while input is blocked" : string.Join (", ", buttons.Select (b => buttons.Count (o => o.name == b.name) > 1 ? b.transform.parent.gameObject.name + "/" + b.name : b.name))));
 		return sb.ToString ();
 	}
 }

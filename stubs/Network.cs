@@ -33,8 +33,10 @@ namespace UnityEngine {
 
 namespace UnityEngine.Networking {
 
+	/// <summary>
+	/// What Send returns; the request is already answered, so a coroutine goes on the next frame.
+	/// </summary>
 	public class AsyncOperation {
-		public bool isDone = true;
 	}
 
 	public class DownloadHandler {

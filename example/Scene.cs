@@ -19,6 +19,7 @@ public class Scene {
 	public GameObject eventSystem;
 	public GameObject grid;
 	public GameObject tiles;
+	GameObject[] answerParts;
 	public GameController game;
 	public ContainersController containers;
 	public TutorialController tutorial;
@@ -212,6 +213,7 @@ public class Scene {
 		GameObject reveal = Btn ("RevealButton", bot, game.revealLetter);
 		GameObject remove = Btn ("RemoveButton", bot, game.removeAnswerLetter);
 		GameObject shareButton = Btn ("ShareButton", bot, share.ShareScreenshot);
+		answerParts = new[] { tiles, reveal, remove };
 		tutorial.m_tutoBg = Panel ("TutorialBg", containers.m_gameMenu);
 		tutorial.m_tutoBgAnimator = Anim (tutorial.m_tutoBg);
 		tutorial.m_tutoHand = Panel ("TutorialHand", containers.m_gameMenu);
@@ -360,7 +362,7 @@ public class Scene {
 		}
 		Graphic graphic = target.GetComponent<Graphic> ();
 		Button button = target.GetComponent<Button> ();
-		if (!eventSystem.activeSelf || !target.activeInHierarchy || graphic != null && !graphic.raycastTarget || button != null && !button.interactable) {
+		if (!eventSystem.activeSelf || !target.activeInHierarchy || Hidden (target) || graphic != null && !graphic.raycastTarget || button != null && !button.interactable) {
 			return "The tap on " + words[0] + " does nothing";
 		}
 		try {
@@ -374,6 +376,16 @@ public class Scene {
 			return "Error: " + e;
 		}
 		return null;
+	}
+
+	/// <summary>
+	/// Whether the phone hides go from taps: the tiles and the hint buttons while the bottom panel
+	/// is switched out (no word selected), and all outside the popups container while it shows.
+	/// </summary>
+	bool Hidden (GameObject go) {
+		GameObject popUps = containers.m_popUpsContainer;
+		return !game.GetisAnswerOpen () && answerParts.Any (p => go.transform.IsChildOf (p.transform))
+			|| popUps.activeInHierarchy && !go.transform.IsChildOf (popUps.transform);
 	}
 
 	/// <summary>
@@ -406,7 +418,7 @@ public class Scene {
 			if (stars != null && stars.isPlaying) {
 				sb.AppendLine ("  " + label + ": * * *");
 			}
-			if (button != null && button.interactable && image.raycastTarget) {
+			if (button != null && button.interactable && image.raycastTarget && !Hidden (go)) {
 				buttons.Add (go);
 			}
 		}

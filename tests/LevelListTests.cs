@@ -11,7 +11,7 @@ public class LevelListTests : Player {
 	[Fact]
 	public void TheListShowsEveryCategoryAndOnlyTheTutorialLevelRespondsAtFirst () {
 		Start ();
-		Tap ("PlayButton");
+		Tap ("Gift", "DailyGift/CloseButton", "PlayButton");
 		Assert.True (Shown ("SelectLevel"));
 		Assert.False (Shown ("MainMenu"));
 		Assert.Equal ("ANIMALS", Text ("Category0/Header"));

@@ -93,6 +93,19 @@ public class PlayTests : Player {
 	}
 
 	[Fact]
+	public void WhatThePhoneHidesDoesNotAnswer () {
+		StartPastTutorial ();
+		OpenLevel (1);
+		foreach (string hidden in new[] { "RevealButton", "RemoveButton", "Tile3" }) {
+			Assert.Equal ("The tap on " + hidden + " does nothing", scene.Tap (hidden));
+		}
+		Tap ("StoreButton");
+		Assert.True (Refused ("BackButton"));
+		Engine.Run (1.5f);
+		Assert.True (Shown ("GameMenu"));
+	}
+
+	[Fact]
 	public void TheBackButtonReturnsToTheList () {
 		StartPastTutorial ();
 		OpenLevel (0);
@@ -104,7 +117,7 @@ public class PlayTests : Player {
 	[Fact]
 	public void TheTutorialGuidesTheFirstWordAndIsNotShownAgain () {
 		Start ();
-		Tap ("PlayButton");
+		Tap ("Gift", "DailyGift/CloseButton", "PlayButton");
 		Assert.Null (scene.Tap ("Category0/Level0"));
 		Engine.Run (0.9f);
 		Assert.False (Shown ("TutorialBg"));

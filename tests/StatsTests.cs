@@ -52,7 +52,7 @@ public class StatsTests : Player {
 	public void TheSettingsKeepSoundAndNotificationsAcrossStarts () {
 		Start ();
 		Assert.Contains ("[onesignal] started YOUR_ONESIGNAL_APP_ID with a notification handler", printed.ToString ());
-		Tap ("SettingsButton");
+		Tap ("Gift", "DailyGift/CloseButton", "SettingsButton");
 		Assert.True (Shown ("Settings"));
 		Assert.Equal ("ON", Text ("SoundButton/Label"));
 		Tap ("SoundButton", "NotificationsButton");

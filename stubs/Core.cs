@@ -168,7 +168,7 @@ namespace UnityEngine {
 
 	public static class SystemInfo {
 		public static string deviceUniqueIdentifier {
-			get { return Environment.MachineName.GetHashCode ().ToString ("x8"); }
+			get { return Convert.ToHexString (System.Security.Cryptography.SHA256.HashData (System.Text.Encoding.UTF8.GetBytes (Environment.MachineName))).Substring (0, 8).ToLower (); }
 		}
 	}
 

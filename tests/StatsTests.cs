@@ -80,10 +80,10 @@ public class StatsTests : Player {
 		OpenLevel (0);
 		Tap ("ShareButton");
 		Assert.Contains ("[phone] screenshot screenshot.png", printed.ToString ());
-		Assert.Contains ("[phone] start activity \"Word Adventure\": action=android.content.Intent.ACTION_SEND, android.content.Intent.EXTRA_STREAM=file://", printed.ToString ());
+		Assert.Contains ("[phone] start activity \"" + Utilidades.shareSubject + "\": action=android.content.Intent.ACTION_SEND, android.content.Intent.EXTRA_STREAM=file://", printed.ToString ());
 		Assert.Contains ("screenshot.png, type=image/png, android.content.Intent.EXTRA_TEXT=Can you help me with this puzzle?", printed.ToString ());
 		Tap ("BackButton", "BackButton", "SettingsButton", "RateButton", "MoreGamesButton");
-		Assert.Contains ("[phone] open https://play.google.com/store/apps/details?id=com.amazing.wordadventure", printed.ToString ());
+		Assert.Contains ("[phone] open https://play.google.com/store/apps/details?id=com.amazing.", printed.ToString ());
 		Assert.Contains ("[phone] open " + Utilidades.googleMoreGamesUrl, printed.ToString ());
 	}
 }

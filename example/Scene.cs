@@ -360,9 +360,8 @@ public class Scene {
 			target.GetComponent<LoopScrollRect> ().ScrollBy (float.Parse (words[2], System.Globalization.CultureInfo.InvariantCulture));
 			return null;
 		}
-		Graphic graphic = target.GetComponent<Graphic> ();
 		Button button = target.GetComponent<Button> ();
-		if (!eventSystem.activeSelf || !target.activeInHierarchy || Hidden (target) || graphic != null && !graphic.raycastTarget || button != null && !button.interactable) {
+		if (!eventSystem.activeSelf || !Answers (target)) {
 			return "The tap on " + words[0] + " does nothing";
 		}
 		try {
@@ -376,6 +375,16 @@ public class Scene {
 			return "Error: " + e;
 		}
 		return null;
+	}
+
+	/// <summary>
+	/// Whether a tap reaches go: it shows, the phone doesn't hide it, its Graphic is a raycast target
+	/// and its Button is interactable.
+	/// </summary>
+	bool Answers (GameObject go) {
+		Graphic graphic = go.GetComponent<Graphic> ();
+		Button button = go.GetComponent<Button> ();
+		return go.activeInHierarchy && !Hidden (go) && (graphic == null || graphic.raycastTarget) && (button == null || button.interactable);
 	}
 
 	/// <summary>
@@ -418,7 +427,7 @@ public class Scene {
 			if (stars != null && stars.isPlaying) {
 				sb.AppendLine ("  " + label + ": * * *");
 			}
-			if (button != null && button.interactable && image.raycastTarget && !Hidden (go)) {
+			if (button != null && Answers (go)) {
 				buttons.Add (go);
 			}
 		}

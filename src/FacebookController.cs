@@ -80,6 +80,10 @@ public class FacebookController : MonoBehaviour {
 
     void GetUserInfosCallback (IResult result) {
         print (result.RawResult);
+        // A failed request carries no user fields, so nothing is filled.
+        if (!string.IsNullOrEmpty (result.Error)) {
+            return;
+        }
         UserJson json = UserJson.GetJsonData (result.RawResult);
         // The pending invite is resumed here, after login has produced user info, and
         // inviteFriends clears _action so it does not fire twice.

@@ -1,7 +1,7 @@
 // Stand-in for the Facebook SDK (sign-in service): the signed-in player and friends come from
 // facebook.json. A login grants the asked permissions on the next frame, as a dialog would answer,
 // and is kept in the data folder; the graph answers /me with the asked fields and the friends who
-// play, and a picture with a blank texture; an app request with the app_non_users filter goes to
+// play, and a picture with a blank texture, or an error while the phone is offline; an app request with the app_non_users filter goes to
 // the friends who don't play. App events are printed.
 using System;
 using System.Collections.Generic;
@@ -82,7 +82,9 @@ namespace Facebook.Unity {
 
 		public static void API (string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null) {
 			Result result = new Result ();
-			if (query.StartsWith ("/me?fields=")) {
+			if (Application.internetReachability == NetworkReachability.NotReachable) {
+				result.Error = "No network";
+			} else if (query.StartsWith ("/me?fields=")) {
 				JsonNode data = Data;
 				JsonObject me = new JsonObject ();
 				foreach (string field in query.Substring ("/me?fields=".Length).Split (',')) {

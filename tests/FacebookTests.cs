@@ -53,6 +53,12 @@ public class FacebookTests : Player {
 		Tap ("BackButton");
 		Assert.True (Shown ("SelectLevel"));
 		Assert.False (Shown ("Leaderboard"));
+
+		Load ();
+		Application.internetReachability = NetworkReachability.NotReachable;
+		Engine.Run (5);
+		Tap ("MenuLeaderboardButton");
+		Assert.True (Shown ("Leaderboard"));
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -35,7 +36,9 @@ public class DailyGiftController : MonoBehaviour
         DateTime _lastTime = DateTime.MinValue;
 
         // First, set the lastTime DateTime variable to what is currently in PlayerPrefs.
-        _lastTime = DateTime.Parse(PlayerPrefs.GetString(_prefName, _lastTime.ToString()));
+        // Written and read in the invariant culture, so a change of the phone's region or language
+        // doesn't change how the saved date reads.
+        _lastTime = DateTime.Parse(PlayerPrefs.GetString(_prefName, _lastTime.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
 
         //Check for a difference between the current time and our lastTime DateTime variable.
 
@@ -67,7 +70,7 @@ public class DailyGiftController : MonoBehaviour
     {
         // Kept in a field because updateCounter measures from it every second.
         lastTime = DateTime.Now;
-        PlayerPrefs.SetString("wordstar_gift_time", lastTime.ToString());
+        PlayerPrefs.SetString("wordstar_gift_time", lastTime.ToString(CultureInfo.InvariantCulture));
 
         // Ticks every second starting now; it stops itself when the countdown reaches zero or when
         // OnGiftStop runs.

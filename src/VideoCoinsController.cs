@@ -26,7 +26,7 @@ public class VideoCoinsController : MonoBehaviour {
 
 			// The far-past default unlocks the button before any click. Parse must read the format
 			// ToString writes when clicked.
-			lastTime = System.DateTime.Parse (PlayerPrefs.GetString ("wa_videocoins_time", ("01/01/2010 00:00:00")));
+			lastTime = System.DateTime.Parse (PlayerPrefs.GetString ("wa_videocoins_time", ("01/01/2010 00:00:00")), System.Globalization.CultureInfo.InvariantCulture);
 			if ((System.DateTime.Now - lastTime).TotalSeconds >= timeSec) {
 				timeTxt.text = "watch a video";
 				imgButton.raycastTarget = true;
@@ -90,7 +90,7 @@ public class VideoCoinsController : MonoBehaviour {
 
 			// Saved before showing the ad, so the cooldown survives a restart whatever the ad
 			// does.
-			PlayerPrefs.SetString ("wa_videocoins_time", lastTime.ToString ());
+			PlayerPrefs.SetString ("wa_videocoins_time", lastTime.ToString (System.Globalization.CultureInfo.InvariantCulture));
 
 			unityAdsController.ShowRewardedAd ();
 		}

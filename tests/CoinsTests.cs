@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -99,6 +100,7 @@ public class CoinsTests : Player {
 	public void TheDailyGiftGives200ThenEvery12Hours25AndCountsDown () {
 		Start ();
 		Assert.True (Shown ("DailyGift"));
+		CultureInfo.CurrentCulture = new CultureInfo ("de-DE");
 		Tap ("Gift");
 		Assert.Equal (400, Coins);
 		Assert.Equal ("+200 Coins", Text ("DailyGift/Top"));
@@ -112,6 +114,7 @@ public class CoinsTests : Player {
 		Assert.Equal ("11h : 59m : 59s", Text ("Counter/Time"));
 
 		Start ();
+		Assert.Empty (Engine.errors);
 		Assert.False (Shown ("DailyGift"));
 		PlayerPrefs.SetString ("wordstar_gift_time", DateTime.Now.AddHours (-12).ToString ());
 		Start ();
@@ -125,10 +128,14 @@ public class CoinsTests : Player {
 		StartPastTutorial ();
 		Tap ("MenuStoreButton");
 		Assert.Equal ("watch a video", Text ("VideoPack/Time"));
+		CultureInfo.CurrentCulture = new CultureInfo ("de-DE");
 		Tap ("VideoPack");
 		Assert.Equal (210, Coins);
 		Assert.Equal ("+10 Coins", Text ("Gains/Coins"));
 		Assert.Equal ("3 m", Text ("VideoPack/Time"));
+		Assert.True (Refused ("VideoPack"));
+		Start ();
+		Tap ("MenuStoreButton");
 		Assert.True (Refused ("VideoPack"));
 
 		PlayerPrefs.SetString ("wa_videocoins_time", DateTime.Now.AddSeconds (-118).ToString ());

@@ -333,7 +333,7 @@ public class GameController : MonoBehaviour {
 		for (int i = 0; i < currentWord.positions.Length; i++) {
 			if (!string.IsNullOrEmpty (letters [currentWord.positions [i]].GetText ())) {
 				for (int j = 0; j < answerLetters.Length; j++) {
-					if (answerLetters [j].GetText () == letters [currentWord.positions [i]].GetText ()) {
+					if (answerLetters [j].GetText () == letters [currentWord.positions [i]].GetText () && !answerLetters [j].isUsed ()) {
 						answerLetters [j].useLetter ();
 						break;
 					}
@@ -349,7 +349,7 @@ public class GameController : MonoBehaviour {
 				for (int l = 0; l < letters.Length; l++) {
 					string letter = letters[l].ToString ();
 					for (int a = 0; a < answerLetters.Length; a++) {
-						if (letter == answerLetters[a].GetText ()) {
+						if (letter == answerLetters[a].GetText () && !answerLetters[a].isUsed ()) {
 							answerLetters[a].useLetter();
 							break;
 						}

@@ -73,6 +73,10 @@ public class PlayTests : Player {
 		Assert.False (scene.game.answerLetters.First (t => t.GetText () == "U").isUsed ());
 		Tap ("Cell2");
 		Assert.Equal ("D", scene.game.letters[2].GetText ());
+
+		Tap ("Cell31", "RevealButton", "RevealButton", "RevealButton", "RevealButton", "Cell4", "Cell31");
+		Assert.Equal ("KITT", string.Concat (new[] { 26, 27, 28, 29 }.Select (p => scene.game.letters[p].GetText ())));
+		Assert.Equal (2, scene.game.answerLetters.Count (t => t.isUsed () && t.GetText () == "T"));
 	}
 
 	[Fact]

@@ -57,8 +57,8 @@ public class GeoData : MonoBehaviour {
         using ( UnityWebRequest request = UnityWebRequest.Get ( url ) ) {
             yield return request.Send ();
 
-            // Only transport errors count as failure. An HTTP error body still goes to the JSON
-            // parse.
+            // Only transport errors count as failure here. An HTTP error body still goes to the
+            // JSON parse, which fails on a body that is not JSON.
             if ( request.isError ) {
                 print(request.isError);
                 m_solvavioController.PrepareNotLoggedData(false);
@@ -66,8 +66,13 @@ public class GeoData : MonoBehaviour {
             } else {
 
                 // Fields missing from the response keep their defaults.
-                playerData = JsonUtility.FromJson<PlayerData>
-                     (request.downloadHandler.text);
+                try {
+                    playerData = JsonUtility.FromJson<PlayerData>
+                         (request.downloadHandler.text);
+                } catch (System.ArgumentException) {
+                    m_solvavioController.PrepareNotLoggedData(false);
+                    yield break;
+                }
                 m_solvavioController.PrepareNotLoggedData(true);
             }
         }

@@ -110,8 +110,15 @@ namespace UnityEngine {
 			}
 		};
 
+		/// <summary>
+		/// A text that is not JSON throws an ArgumentException, as the engine's parser does.
+		/// </summary>
 		public static T FromJson<T> (string json) {
-			return JsonSerializer.Deserialize<T> (json, options);
+			try {
+				return JsonSerializer.Deserialize<T> (json, options);
+			} catch (JsonException e) {
+				throw new ArgumentException ("JSON parse error: " + e.Message);
+			}
 		}
 
 		public static string ToJson (object obj) {

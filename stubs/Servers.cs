@@ -17,6 +17,11 @@ namespace UnityEngine {
 		public static readonly List<KeyValuePair<string, Dictionary<string, string>>> statsUploads = new List<KeyValuePair<string, Dictionary<string, string>>> ();
 		static Dictionary<string, JsonObject> players;
 
+		/// <summary>
+		/// What the IP geolocation service answers; a test may set another body.
+		/// </summary>
+		public static string geolocation = "{\"status\":\"success\",\"country\":\"\",\"regionName\":\"\",\"city\":\"\",\"lat\":0,\"lon\":0,\"timezone\":\"\",\"query\":\"127.0.0.1\"}";
+
 		internal static void Reset () {
 			statsUploads.Clear ();
 			JsonNode table = JsonNode.Parse (File.ReadAllText (Path.Combine (AppContext.BaseDirectory, "leaderboard.json")));
@@ -39,7 +44,7 @@ namespace UnityEngine {
 				Console.WriteLine ("[stats server] " + Path.GetFileName (uri.AbsolutePath) + ": " + string.Join (", ", form.Select (f => f.Key + "=" + f.Value)));
 				text = "OK";
 			} else if (uri.Host == "ip-api.com") {
-				text = "{\"status\":\"success\",\"country\":\"\",\"regionName\":\"\",\"city\":\"\",\"lat\":0,\"lon\":0,\"timezone\":\"\",\"query\":\"127.0.0.1\"}";
+				text = geolocation;
 			} else {
 				return "Cannot resolve destination host";
 			}

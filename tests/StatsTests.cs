@@ -29,6 +29,17 @@ public class StatsTests : Player {
 		}
 		Assert.Empty (Servers.statsUploads);
 		Assert.Contains ("[log] Could not connect", printed.ToString ());
+
+		string answer = Servers.geolocation;
+		Servers.geolocation = "<html><body>503 Service Unavailable</body></html>";
+		try {
+			Start ();
+		} finally {
+			Servers.geolocation = answer;
+		}
+		Assert.Empty (Engine.errors);
+		Assert.Empty (Servers.statsUploads);
+		Assert.Equal (2, printed.ToString ().Split ('\n').Count (l => l.StartsWith ("[log] Could not connect")));
 	}
 
 	[Fact]

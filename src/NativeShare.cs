@@ -22,10 +22,18 @@ public class NativeShare: MonoBehaviour {
         // The screenshot is written under persistentDataPath, so the shared path points to that
         // file.
         string screenShotPath = Application.persistentDataPath + "/" + ScreenshotName;
-        // The capture is written at the end of the frame, but the share intent starts right away,
-        // so the file may not exist yet or may hold the previous shot.
+        // The capture is written at the end of the frame, so the previous shot is removed and the
+        // share intent waits until the new file exists.
+        System.IO.File.Delete (screenShotPath);
         Application.CaptureScreenshot (ScreenshotName);
 
+        StartCoroutine (ShareWhenSaved (screenShotPath));
+    }
+
+    System.Collections.IEnumerator ShareWhenSaved (string screenShotPath) {
+        while (!System.IO.File.Exists (screenShotPath)) {
+            yield return null;
+        }
         Share (screenShotPath,
             string.Empty
         );

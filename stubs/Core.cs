@@ -157,12 +157,15 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// Writes a blank placeholder file in place of the screen's picture.
+		/// Writes a blank placeholder file in place of the screen's picture at the end of the frame,
+		/// as the engine does.
 		/// </summary>
 		public static void CaptureScreenshot (string filename) {
-			Directory.CreateDirectory (persistentDataPath);
-			File.WriteAllBytes (Path.Combine (persistentDataPath, filename), new byte[0]);
-			Console.WriteLine ("[phone] screenshot " + filename);
+			Engine.AddTimer (null, () => {
+				Directory.CreateDirectory (persistentDataPath);
+				File.WriteAllBytes (Path.Combine (persistentDataPath, filename), new byte[0]);
+				Console.WriteLine ("[phone] screenshot " + filename);
+			}, 0, 0);
 		}
 
 		/// <summary>

@@ -90,7 +90,7 @@ public class StatsTests : Player {
 		StartPastTutorial ();
 		OpenLevel (0);
 		Tap ("ShareButton");
-		Assert.Contains ("[phone] screenshot screenshot.png", printed.ToString ());
+		Assert.InRange (printed.ToString ().IndexOf ("[phone] screenshot screenshot.png"), 0, printed.ToString ().IndexOf ("[phone] start activity"));
 		Assert.Contains ("[phone] start activity \"" + Utilidades.shareSubject + "\": action=android.content.Intent.ACTION_SEND, android.content.Intent.EXTRA_STREAM=file://", printed.ToString ());
 		Assert.Contains ("screenshot.png, type=image/png, android.content.Intent.EXTRA_TEXT=Can you help me with this puzzle?", printed.ToString ());
 		Tap ("BackButton", "BackButton", "SettingsButton", "RateButton", "MoreGamesButton");

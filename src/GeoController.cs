@@ -25,12 +25,14 @@ public class GeoData : MonoBehaviour {
 
     public SOLVAVIOController m_solvavioController;
 
+    [HideInInspector]
+    public string ad_id = string.Empty;
+
     /// <summary>
-    /// Returns whatever the callback has set by then. If the callback runs later, the caller gets
-    /// an empty string.
+    /// Returns whatever the callback has set by then. The callback may run later, so ad_id holds
+    /// the id once it has answered.
     /// </summary>
     public string GetAdsId() {
-        string ad_id = string.Empty;
         bool hasGetAdvertisingId = Application.RequestAdvertisingIdentifierAsync(
 
             (string advertisingId, bool trackingEnabled, string error) =>

@@ -62,7 +62,7 @@ public class SOLVAVIOController : MonoBehaviour {
         // callback reads _faceData.
         UpdateFaceData();
         // The advertising id may still be empty here, because the id request answers
-        // asynchronously.
+        // asynchronously; the upload reads it from m_geoData when it is sent.
         ad_id = m_geoData.GetAdsId();
         platform = Application.platform.ToString();
         // Counts this launch before any upload, so the first send already reports 1.
@@ -91,7 +91,7 @@ public class SOLVAVIOController : MonoBehaviour {
             m_geoData.playerData.query,
            SystemInfo.deviceUniqueIdentifier, m_geoData.playerData.regionName + "/" + m_geoData.playerData.city,
             m_sessionData.getInviteFriends(), m_sessionData.getPurchaseInap(), platform,
-            m_geoData.playerData.country, ad_id, _faceData.email, _faceData.name, _faceData.age_range.min,
+            m_geoData.playerData.country, m_geoData.ad_id, _faceData.email, _faceData.name, _faceData.age_range.min,
             _faceData.link, _faceData.gender, _faceData.locale,PlayerPrefs.GetInt("wa_timesession", 0)
             ));
         }

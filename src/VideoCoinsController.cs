@@ -57,9 +57,9 @@ public class VideoCoinsController : MonoBehaviour {
 		if (hours > 0) {
 			// Hours and minutes are rounded up for display: 5400 s left shows "2 h", 90 s shows "2
 			// m".
-			timeTxt.text = (hours + 1) + " h";
+			timeTxt.text = Mathf.CeilToInt ((float)(timeLeft / 3600.0f)) + " h";
 		} else if (mins > 0) {
-			timeTxt.text = (mins + 1) + " m";
+			timeTxt.text = Mathf.CeilToInt ((float)(timeLeft / 60.0f)) + " m";
 		} else {
 			timeTxt.text = secs + " s";
 		}

@@ -204,6 +204,10 @@ namespace UnityEngine {
 		public static int FloorToInt (float f) {
 			return (int)Math.Floor (f);
 		}
+
+		public static int CeilToInt (float f) {
+			return (int)Math.Ceiling (f);
+		}
 	}
 
 	public static class Random {

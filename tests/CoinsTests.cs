@@ -132,7 +132,7 @@ public class CoinsTests : Player {
 		Tap ("VideoPack");
 		Assert.Equal (210, Coins);
 		Assert.Equal ("+10 Coins", Text ("Gains/Coins"));
-		Assert.Equal ("3 m", Text ("VideoPack/Time"));
+		Assert.Equal ("2 m", Text ("VideoPack/Time"));
 		Assert.True (Refused ("VideoPack"));
 		Start ();
 		Tap ("MenuStoreButton");
@@ -146,7 +146,7 @@ public class CoinsTests : Player {
 		Engine.Run (1);
 		Assert.Equal ("watch a video", Text ("VideoPack/Time"));
 		Tap ("VideoPack");
-		Assert.Equal ("4 m", Text ("VideoPack/Time"));
+		Assert.Equal ("3 m", Text ("VideoPack/Time"));
 
 		Start ();
 		Application.internetReachability = NetworkReachability.NotReachable;

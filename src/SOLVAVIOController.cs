@@ -34,7 +34,6 @@ public class SOLVAVIOController : MonoBehaviour {
     const string urlDataSetValueOff = "https://stats-server.example/release/wordadventures/setDataOffline.php";
     public GeoData m_geoData;
     public SessionData m_sessionData;
-    string ad_id;
     string platform;
 
 
@@ -61,9 +60,9 @@ public class SOLVAVIOController : MonoBehaviour {
         // Profile data must be loaded before the geo request is started below, because its
         // callback reads _faceData.
         UpdateFaceData();
-        // The advertising id may still be empty here, because the id request answers
-        // asynchronously; the upload reads it from m_geoData when it is sent.
-        ad_id = m_geoData.GetAdsId();
+        // Starts the advertising id request. It answers asynchronously, so the upload reads the id
+        // from m_geoData when it is sent.
+        m_geoData.GetAdsId();
         platform = Application.platform.ToString();
         // Counts this launch before any upload, so the first send already reports 1.
         m_sessionData.setNumSessions();

@@ -1,8 +1,8 @@
 // Stand-in for the Facebook SDK (sign-in service): the signed-in player and friends come from
 // facebook.json. A login grants the asked permissions on the next frame, as a dialog would answer,
 // and is kept in the data folder; the graph answers /me with the asked fields and the friends who
-// play, and a picture with a blank texture, or an error while the phone is offline; an app request with the app_non_users filter goes to
-// the friends who don't play. App events are printed.
+// play, and a picture with a blank texture, or an error while the phone is offline; an app request
+// with the app_non_users filter goes to the friends who don't play. App events are printed.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-#region
-#endregion
 /// <summary>
 /// Gates AppLovin interstitials behind the "wa_noads" flag and a 120-second cooldown between shows.
 /// </summary>

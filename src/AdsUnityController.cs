@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.Advertisements;
 
-#region
-#endregion
 /// <summary>
 /// Shows Unity Ads rewarded videos and pays 10 coins through CoinsController.
 /// </summary>

@@ -43,9 +43,6 @@ public class SOLVAVIOController : MonoBehaviour {
 
     float timeSession;
 
-    #region
-    #endregion
-
     // Start is called before the first frame update
     void Awake() {
         // Play time keeps adding up across launches. It is stored in whole seconds, so fractions

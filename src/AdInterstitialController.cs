@@ -16,7 +16,7 @@ public class AdInterstitialController : MonoBehaviour {
             AppLovin.SetSdkKey("YOUR_APPLOVIN_SDK_KEY");
             AppLovin.InitializeSdk();
             // The first interstitial cannot appear until 120 seconds after Awake.
-            Invoke("setCanShow", 120);
+            Invoke("setCanShow", Utilidades.showInterstialEach);
         }
     }
 
@@ -28,7 +28,7 @@ public class AdInterstitialController : MonoBehaviour {
                 // The cooldown restarts only after an ad was actually shown. With nothing
                 // preloaded, canShow stays true for the next call.
                 canShow = false;
-                Invoke("setCanShow", 120);
+                Invoke("setCanShow", Utilidades.showInterstialEach);
             }
         }
     }

@@ -57,7 +57,7 @@ public class AdsUnityController : MonoBehaviour {
     }
 
     private void onWatchedVideo() {
-        m_coinsController.RaiseCoins(10);      
+        m_coinsController.RaiseCoins(Utilidades.coinsItemVideoValue);      
     }
 
 }

@@ -49,41 +49,41 @@ public class CodelessPurchaserController : MonoBehaviour
         {
             case ITEM_1:
                 statsController.BuyPackage("100 coins - $0.99");
-                m_coinsController.RaiseCoins(100);
-                m_solvavioController.PrepareLoggedData(Single.Parse("$0.99".Substring(1), CultureInfo.InvariantCulture));
-                OneSignal.SendTag("inapp_purchase1", "$0.99");
+                m_coinsController.RaiseCoins(Utilidades.coinsItemValue1);
+                m_solvavioController.PrepareLoggedData(Single.Parse(Utilidades.coinsItemPrice1.Substring(1), CultureInfo.InvariantCulture));
+                OneSignal.SendTag("inapp_purchase1", Utilidades.coinsItemPrice1);
                 Invoke("FlyerBuy1", 2f);
                 break;
 
             case ITEM_2:
                 statsController.BuyPackage("220 coins - $1.99");
-                m_coinsController.RaiseCoins(220);
-                m_solvavioController.PrepareLoggedData(Single.Parse("$1.99".Substring(1), CultureInfo.InvariantCulture));
-                OneSignal.SendTag("inapp_purchase1", "$1.99");
+                m_coinsController.RaiseCoins(Utilidades.coinsItemValue2);
+                m_solvavioController.PrepareLoggedData(Single.Parse(Utilidades.coinsItemPrice2.Substring(1), CultureInfo.InvariantCulture));
+                OneSignal.SendTag("inapp_purchase1", Utilidades.coinsItemPrice2);
                 Invoke("FlyerBuy2", 2f);
                 break;
 
             case ITEM_3:
                 statsController.BuyPackage("550 coins - $4.99");
-                m_coinsController.RaiseCoins(550);
-                m_solvavioController.PrepareLoggedData(Single.Parse("$4.99".Substring(1), CultureInfo.InvariantCulture));
-                OneSignal.SendTag("inapp_purchase1", "$4.99");
+                m_coinsController.RaiseCoins(Utilidades.coinsItemValue3);
+                m_solvavioController.PrepareLoggedData(Single.Parse(Utilidades.coinsItemPrice3.Substring(1), CultureInfo.InvariantCulture));
+                OneSignal.SendTag("inapp_purchase1", Utilidades.coinsItemPrice3);
                 Invoke("FlyerBuy3", 2f);
                 break;
 
             case ITEM_4:
                 statsController.BuyPackage("1200 coins - $9.99");
-                m_coinsController.RaiseCoins(1200);
-                m_solvavioController.PrepareLoggedData(Single.Parse("$9.99".Substring(1), CultureInfo.InvariantCulture));
-                OneSignal.SendTag("inapp_purchase1", "$9.99");
+                m_coinsController.RaiseCoins(Utilidades.coinsItemValue4);
+                m_solvavioController.PrepareLoggedData(Single.Parse(Utilidades.coinsItemPrice4.Substring(1), CultureInfo.InvariantCulture));
+                OneSignal.SendTag("inapp_purchase1", Utilidades.coinsItemPrice4);
                 Invoke("FlyerBuy4", 2f);
                 break;
 
             case ITEM_5:
                 statsController.BuyPackage("3000 coins - $19.99");
-                m_coinsController.RaiseCoins(3000);
-                m_solvavioController.PrepareLoggedData(Single.Parse("$19.99".Substring(1), CultureInfo.InvariantCulture));
-                OneSignal.SendTag("inapp_purchase1", "$19.99");
+                m_coinsController.RaiseCoins(Utilidades.coinsItemValue5);
+                m_solvavioController.PrepareLoggedData(Single.Parse(Utilidades.coinsItemPrice5.Substring(1), CultureInfo.InvariantCulture));
+                OneSignal.SendTag("inapp_purchase1", Utilidades.coinsItemPrice5);
                 Invoke("FlyerBuy5", 2f);
                 break;
         }

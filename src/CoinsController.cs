@@ -16,19 +16,19 @@ public class CoinsController : MonoBehaviour {
     }
 
     public void UpdateCoins() {
-        m_coinsText.text = PlayerPrefs.GetInt("wa_coins", 200).ToString();
+        m_coinsText.text = PlayerPrefs.GetInt("wa_coins", Utilidades.defaultCoins).ToString();
     }
 
     public void DiscountCoins(int value) {
 
         // Nothing here stops the balance from going below zero. Callers check IsPurchasable first.
-        PlayerPrefs.SetInt("wa_coins", PlayerPrefs.GetInt("wa_coins", 200) - value);
+        PlayerPrefs.SetInt("wa_coins", PlayerPrefs.GetInt("wa_coins", Utilidades.defaultCoins) - value);
         UpdateCoins();
     }
 
     public void RaiseCoins(int value) {
 
-        PlayerPrefs.SetInt("wa_coins", PlayerPrefs.GetInt("wa_coins", 200) + value);
+        PlayerPrefs.SetInt("wa_coins", PlayerPrefs.GetInt("wa_coins", Utilidades.defaultCoins) + value);
         UpdateCoins();
         m_popUpCoins.text = "+" + value + " Coins";
         // Unlike RaiseCoinsNoPu, this also opens the gain popup.
@@ -36,7 +36,7 @@ public class CoinsController : MonoBehaviour {
     }
     public void RaiseCoinsNoPu(int value) {
 
-        PlayerPrefs.SetInt("wa_coins", PlayerPrefs.GetInt("wa_coins", 200) + value);
+        PlayerPrefs.SetInt("wa_coins", PlayerPrefs.GetInt("wa_coins", Utilidades.defaultCoins) + value);
         UpdateCoins();
     }
 
@@ -44,7 +44,7 @@ public class CoinsController : MonoBehaviour {
     /// The check is inclusive. With 50 coins, a price of 50 can be paid.
     /// </summary>
     public bool IsPurchasable(int value) {
-        if (PlayerPrefs.GetInt("wa_coins", 200) >= value) {
+        if (PlayerPrefs.GetInt("wa_coins", Utilidades.defaultCoins) >= value) {
             return true;
         }
         else {

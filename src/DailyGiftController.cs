@@ -43,7 +43,7 @@ public class DailyGiftController : MonoBehaviour
         //Check for a difference between the current time and our lastTime DateTime variable.
 
         // If 12 hours have passed since the last gift, open the gift window
-        if ((DateTime.Now - _lastTime).TotalSeconds >= 12*3600)
+        if ((DateTime.Now - _lastTime).TotalSeconds >= Utilidades.giftEach)
         {
             // Only opens the window; nothing is granted here, so calling this repeatedly is
             // harmless.
@@ -77,11 +77,11 @@ public class DailyGiftController : MonoBehaviour
         InvokeRepeating("updateCounter", 0, 1);
         if (PlayerPrefs.GetInt("wa_firstTimeGift", 0) == 0)
         {
-            m_giftTopText.text = "+" + 200 + " Coins";
+            m_giftTopText.text = "+" + Utilidades.firstTimeDailyGift + " Coins";
         }
         else
         { 
-            m_giftTopText.text = "+" + 25 + " Coins";
+            m_giftTopText.text = "+" + Utilidades.coinsDailyGift + " Coins";
         }
 
         m_botTapText.SetActive(false);
@@ -99,12 +99,12 @@ public class DailyGiftController : MonoBehaviour
         // first gift, 25 afterwards.
         if (PlayerPrefs.GetInt("wa_firstTimeGift", 0) == 0)
         {
-            m_coinsController.RaiseCoinsNoPu(200);
+            m_coinsController.RaiseCoinsNoPu(Utilidades.firstTimeDailyGift);
             PlayerPrefs.SetInt("wa_firstTimeGift", 1);
         }
         else
         { 
-            m_coinsController.RaiseCoinsNoPu(25);
+            m_coinsController.RaiseCoinsNoPu(Utilidades.coinsDailyGift);
         }
     }
 
@@ -112,7 +112,7 @@ public class DailyGiftController : MonoBehaviour
     {
         // 43200 seconds is 12 hours. Example: 90 seconds after pressing, 43110 remains, shown as
         // "11h : 58m : 30s".
-        double timeLeft = 43200 - (DateTime.Now - lastTime).TotalSeconds;
+        double timeLeft = Utilidades.giftEach - (DateTime.Now - lastTime).TotalSeconds;
         timeLeft = Math.Round(timeLeft);
         int h = Mathf.FloorToInt((float)timeLeft / 3600);
         int m = Mathf.FloorToInt((float)timeLeft % 3600 / 60);

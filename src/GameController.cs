@@ -472,7 +472,7 @@ public class GameController : MonoBehaviour {
 	/// for 20 coins. The position is saved as a hint so the letter stays after a reload.
 	/// </summary>
 	public void revealLetter () {
-		if (m_coinsController.IsPurchasable (20)) {
+		if (m_coinsController.IsPurchasable (Utilidades.revealCost)) {
 			for (int i = 0; i < currentWord.positions.Length; i++) {
 				if (string.IsNullOrEmpty (letters [currentWord.positions[i]].GetText ())) {
 					for (int j = 0; j < answerLetters.Length; j++) {
@@ -482,7 +482,7 @@ public class GameController : MonoBehaviour {
 							letters [currentWord.positions[i]].isPermanent = true;
 							answerLetters [j].OnPointerDown ();
 							answerLetters [j].ChoiceBlockReveal();
-							m_coinsController.DiscountCoins (20);
+							m_coinsController.DiscountCoins (Utilidades.revealCost);
 							List<Hint> hints = new List<Hint> ();
 							for (int k = 0; k < currentSaveLevel.hints.Length; k++) {
 								hints.Add (currentSaveLevel.hints[k]);
@@ -509,14 +509,14 @@ public class GameController : MonoBehaviour {
 	/// entry, so setAnswerLetters can hide the tile again later.
 	/// </summary>
 	public void removeAnswerLetter () {
-		if (m_coinsController.IsPurchasable (10)) {
+		if (m_coinsController.IsPurchasable (Utilidades.removeCost)) {
 			for (int i = 0; i < answerLetters.Length; i++) {
 				// The match is on the decoy letters as written in the level, so a decoy letter
 				// that also occurs in the word can be taken.
 				if (!answerLetters [i].isUsed () && currentWord.randomLetters.Contains (answerLetters [i].GetText())) {
 					answerLetters [i].useLetter ();
 					answerLetters [i].ChoiceBlockClick();
-					m_coinsController.DiscountCoins (10);
+					m_coinsController.DiscountCoins (Utilidades.removeCost);
 					List<Word> words = new List<Word> ();
 					bool isRevistLetter = false;
 					for (int k = 0; k < currentSaveLevel.hints2.Length; k++) {

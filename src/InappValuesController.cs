@@ -11,28 +11,28 @@ public class InappValuesController : MonoBehaviour
     {
         if (index == 1)
         {
-            itemValueTxt.text = 100 + " Coins";
-            itemPriceTxt.text = "$0.99";
+            itemValueTxt.text = Utilidades.coinsItemValue1 + " Coins";
+            itemPriceTxt.text = Utilidades.coinsItemPrice1;
         }
         else if (index == 2)
         {
-            itemValueTxt.text = 220 + " Coins";
-            itemPriceTxt.text = "$1.99";
+            itemValueTxt.text = Utilidades.coinsItemValue2 + " Coins";
+            itemPriceTxt.text = Utilidades.coinsItemPrice2;
         }
         else if (index == 3)
         {
-            itemValueTxt.text = 550 + " Coins";
-            itemPriceTxt.text = "$4.99";
+            itemValueTxt.text = Utilidades.coinsItemValue3 + " Coins";
+            itemPriceTxt.text = Utilidades.coinsItemPrice3;
         }
         else if (index == 4)
         {
-            itemValueTxt.text = 1200 + " Coins";
-            itemPriceTxt.text = "$9.99";
+            itemValueTxt.text = Utilidades.coinsItemValue4 + " Coins";
+            itemPriceTxt.text = Utilidades.coinsItemPrice4;
         }
         else if (index == 5)
         {
-            itemValueTxt.text = 3000 + " Coins";
-            itemPriceTxt.text = "$19.99";
+            itemValueTxt.text = Utilidades.coinsItemValue5 + " Coins";
+            itemPriceTxt.text = Utilidades.coinsItemPrice5;
         }
 
         else if (index == 6)

@@ -8,7 +8,7 @@ public class InviteFriendsController: MonoBehaviour {
         // Each new invitee is worth 10 coins; for example, 3 new friends give 30. A count of zero
         // gives no reward.
         if (invitedFriends != 0) {
-            m_coinsController.RaiseCoins (10 * invitedFriends);
+            m_coinsController.RaiseCoins (Utilidades.coinsItemInviteFriendsValue * invitedFriends);
         }
     }
 

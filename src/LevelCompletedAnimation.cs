@@ -48,11 +48,10 @@ public class LevelCompletedAnimation : MonoBehaviour {
 
             m_rewardCoinsText.gameObject.SetActive(true);
 
-            int y = 4;
-            m_rewardCoinsText.text = "+ " + y.ToString() + " Coins";
+            m_rewardCoinsText.text = "+ " + Utilidades.rewardPerLevel + " Coins";
             // Uses the variant that shows no gain popup, since the text above already shows the
             // reward.
-            m_gameController.m_coinsController.RaiseCoinsNoPu(4);
+            m_gameController.m_coinsController.RaiseCoinsNoPu(Utilidades.rewardPerLevel);
         }
         else {
             m_levelCompleteText.text = "LEVEL ALREADY SOLVED!";

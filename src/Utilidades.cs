@@ -20,8 +20,7 @@ public class Utilidades
 
 	public const int rewardPerLevel = 4;
 	/// <summary>
-	/// GameController uses the literal values 20 and 10 rather than these constants, so a change
-	/// here does not change the hint prices.
+	/// The hint prices that GameController charges: revealing a letter and removing a decoy tile.
 	/// </summary>
 	public const int revealCost = 20;
 	public const int removeCost = 10;

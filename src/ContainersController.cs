@@ -94,7 +94,7 @@ public class ContainersController : MonoBehaviour {
 
         // A stored value of 0 means the tutorial is finished; missing keys default to 1, so new
         // players get the tutorial.
-        if (PlayerPrefs.GetInt ("wa_tutorial", 1) == 0) {
+        if (PlayerPrefs.GetInt (PP_Constants.Tutorial, 1) == 0) {
             m_tutorialController.DestroyTuto ();
         }
         RemoveSplashScreen ();
@@ -182,7 +182,7 @@ public class ContainersController : MonoBehaviour {
         m_gameBotAnimator.Play ("GameBotEntry");
         m_topPanelAnimator.Play ("TopGameEntry");
         // The first game runs the tutorial and keeps input blocked for 2 seconds instead of 0.8.
-        if (PlayerPrefs.GetInt ("wa_tutorial", 1) == 1) {
+        if (PlayerPrefs.GetInt (PP_Constants.Tutorial, 1) == 1) {
             m_tutorialController.StartTutorial ();
             Invoke ("EnableButtons", 2f);
         } else {

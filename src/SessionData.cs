@@ -13,36 +13,36 @@ public class SessionData : MonoBehaviour {
 
 
     public int getNumSessions() {
-        return PlayerPrefs.GetInt("wa_" + "sesNum", 0);
+        return PlayerPrefs.GetInt(Utilidades.prefix + "sesNum", 0);
     }
     public void setNumSessions() {
         // Adds one per call. SOLVAVIOController calls it once per Awake.
-        PlayerPrefs.SetInt("wa_" + "sesNum", getNumSessions() + 1);
+        PlayerPrefs.SetInt(Utilidades.prefix + "sesNum", getNumSessions() + 1);
     }
 
     public int getLastLevel() {
-        return PlayerPrefs.GetInt("wa_" + "lastLevel", 0);
+        return PlayerPrefs.GetInt(Utilidades.prefix + "lastLevel", 0);
     }
     public void setLastLevel(int lastLevel) {
-        PlayerPrefs.SetInt("wa_" + "lastLevel", lastLevel);
+        PlayerPrefs.SetInt(Utilidades.prefix + "lastLevel", lastLevel);
         // The Facebook event is sent only until the "sentEvent" flag is set. After that, level
         // updates send nothing.
-        if (PlayerPrefs.GetString("wa_" + "sentEvent", "No").Equals("No")) {
+        if (PlayerPrefs.GetString(Utilidades.prefix + "sentEvent", "No").Equals("No")) {
             SendFacebookEvent();
         }
     }
     public string getInviteFriends() {
-        return PlayerPrefs.GetString("wa_" + "invitedFriend", "NO");
+        return PlayerPrefs.GetString(Utilidades.prefix + "invitedFriend", "NO");
     }
     public void setInviteFriends(string invitedFriend) {
-        PlayerPrefs.SetString("wa_" + "invitedFriend", invitedFriend);
+        PlayerPrefs.SetString(Utilidades.prefix + "invitedFriend", invitedFriend);
     }
 
     public string getPurchaseInap() {
-        return PlayerPrefs.GetString("wa_" + "purchasedInap", "NO");
+        return PlayerPrefs.GetString(Utilidades.prefix + "purchasedInap", "NO");
     }
     public void setPurchaseInap(string purchasedInap) {
-        PlayerPrefs.SetString("wa_" + "purchasedInap", purchasedInap);
+        PlayerPrefs.SetString(Utilidades.prefix + "purchasedInap", purchasedInap);
     }
 
     public void SendFacebookEvent() {
@@ -58,7 +58,7 @@ public class SessionData : MonoBehaviour {
         yield return new WaitForSeconds(2.0f);
         if (FB.IsInitialized) {
             FB.LogAppEvent("lastLevel Min 20");
-            PlayerPrefs.SetString("wa_" + "sentEvent", "Si");
+            PlayerPrefs.SetString(Utilidades.prefix + "sentEvent", "Si");
         }
     }
 }

@@ -104,7 +104,7 @@ public class TutorialController : MonoBehaviour
         m_tutoHandAnimator.Play("HandSecondExit");
 
         // Saved as 0 when the tutorial ends.
-        PlayerPrefs.SetInt("wa_tutorial", 0);
+        PlayerPrefs.SetInt(PP_Constants.Tutorial, 0);
 
         m_gameImage.raycastTarget = true;
         m_gameImage.color = new Color(1, 1, 1, 1);

@@ -12,8 +12,8 @@ public class NativeShare: MonoBehaviour {
 
     //Init
     void Start () {
-        shareText = "Can you help me with this puzzle?";
-        shareSubject = "Word Adventure";
+        shareText = Utilidades.shareText;
+        shareSubject = Utilidades.shareSubject;
     }
 
     //Captures and shares the screenshot

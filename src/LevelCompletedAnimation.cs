@@ -18,8 +18,7 @@ public class LevelCompletedAnimation : MonoBehaviour {
     int number = 100;
 
     /// <summary>
-    /// Hiding this result panel is the only place the shown code asks for an interstitial between
-    /// levels.
+    /// Hiding this result panel is the only place that asks for an interstitial between levels.
     /// </summary>
     public void DisableTopResult() {
         gameObject.SetActive(false);

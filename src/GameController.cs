@@ -189,26 +189,26 @@ public class GameController : MonoBehaviour {
 		// Buttons stay disabled for 0.3 seconds so that taps cannot overlap the animations.
 		Invoke("EnableGameButtons", 0.3f);
 		if (letter.isPainted && !currentDataLevel.dataHighlighted[letter.GetIndex()]) {
-			bool isHintPosition = true;
+			bool isRemovable = true;
 			for (int i = 0; i < currentSaveLevel.words.Length; i++) {
 				for (int j = 0; j < currentSaveLevel.words[i].positions.Length; j++) {
 					if (letter.GetIndex() == currentSaveLevel.words[i].positions[j]) {
-						isHintPosition = false;
+						isRemovable = false;
 						break;
 					}
 				}
 			}
 
-			if (isHintPosition) {
+			if (isRemovable) {
 				for (int i = 0; i < currentSaveLevel.hints.Length; i++) {
 					if (currentSaveLevel.hints[i].position == letter.GetIndex()) {
-						isHintPosition = false;
+						isRemovable = false;
 						break;
 					}
 				}
 			}
 			
-			if (isHintPosition) {
+			if (isRemovable) {
 				for (int i = 0; i < answerLetters.Length; i++) {
 					if (answerLetters[i].GetText() == letter.GetText() && answerLetters[i].isUsed()) {
 						letter.SetText (string.Empty);

@@ -37,22 +37,21 @@ public class LevelController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Replaces the entry with the same id, or appends one; in this code newLevel means the level
-	/// was found.
+	/// Replaces the entry with the same id, or appends one.
 	/// </summary>
 	public void saveLevel (SaveLevel saveLevel) {
 		List<SaveLevel> sl = new List<SaveLevel> ();
-		bool newLevel = false;
+		bool levelFound = false;
 		for (int i = 0; i < jsonReader.jsonSaveData.levels_in_play.Length; i++) {
 			if (saveLevel.id == jsonReader.jsonSaveData.levels_in_play [i].id) {
-				newLevel = true;
+				levelFound = true;
 				sl.Add (saveLevel);
 			} else {
 				sl.Add (jsonReader.jsonSaveData.levels_in_play[i]);
 			}
 		}
 
-		if (!newLevel) {
+		if (!levelFound) {
 			sl.Add (saveLevel);
 		}
 		jsonReader.jsonSaveData.levels_in_play = sl.ToArray ();

@@ -40,9 +40,9 @@ public class StatsController : MonoBehaviour {
         pck = package;
         // The 2-second delay gives FB.Init time to finish. If it still hasn't, the event is
         // dropped.
-        Invoke("fbc", 2.0f);
+        Invoke("LogBuyPackageEvent", 2.0f);
     }
-    public void fbc() {
+    public void LogBuyPackageEvent() {
         if (FB.IsInitialized) {
             FB.LogAppEvent("Buy package "+pck);
         }

@@ -299,7 +299,7 @@ public class GameController : MonoBehaviour {
 		}
 		// Answer tiles are the word's own letters padded with its decoy letters, twice the word
 		// length but capped at 12; a 4-letter word gives 8 tiles, a 7-letter word gives 12.
-		int n = (int)Mathf.Clamp (currentWord.name.Length * 2, 0, 12);
+		int n = Mathf.Clamp (currentWord.name.Length * 2, 0, 12);
 		System.Text.StringBuilder sb = new System.Text.StringBuilder ((currentWord.name + currentWord.randomLetters ).ToUpper ().Substring (0, n));
 		string text = string.Empty;
 

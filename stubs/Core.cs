@@ -201,6 +201,10 @@ namespace UnityEngine {
 			return Math.Min (Math.Max (value, min), max);
 		}
 
+		public static int Clamp (int value, int min, int max) {
+			return Math.Min (Math.Max (value, min), max);
+		}
+
 		public static int FloorToInt (float f) {
 			return (int)Math.Floor (f);
 		}

@@ -52,8 +52,8 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// Stores the player's points (a player not yet known by id is not stored), then answers the player and the friends it knows, most
-		/// points first.
+		/// Stores the player's points when the player has an id, then answers the player and the
+		/// friends it knows, most points first.
 		/// </summary>
 		static string SaveAndGetData (JsonNode user) {
 			string id = (string)user["fb_id"];
